@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RoleController : MonoBehaviour
+{
+    
+    void Start()
+    {
+        
+    }
+}

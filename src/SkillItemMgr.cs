@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Data", menuName = "SkillTree/SitemMgr", order = 1)]
+public class SkillItemMgr : ScriptableObject
+{
+
+}
