@@ -42,7 +42,7 @@ public class ColorManager : MonoBehaviour {
     void LateUpdate() {
         spRenderer = gameObject.GetComponent<SpriteRenderer>();
         alpha = spRenderer.color.a;
-        spRenderer.color = colorDic[colorType] + new Color(0, 0, 0, alpha);
+        spRenderer.color = colorDic[colorType] + new Color(0, 0, 0, alpha - 1);//字典里的颜色alpha为1
         Debug.Log(gameObject.GetComponent<SpriteRenderer>().color);
     }
 }

@@ -5,12 +5,17 @@ using UnityEngine.UI;
 // Loads the example's scene afresh and drives it with the example's own commands.
 static class Play
 {
-    public static void Start(params (string key, int value)[] saved)
+    public static void Start(params (string key, int value)[] saved) => Start(null, saved);
+
+    // onlyMap: the map chunk that MapManager spawns every time, instead of a random one.
+    public static void Start(string onlyMap, params (string key, int value)[] saved)
     {
+        Random.InitState(1);
         typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         PlayerPrefs.DeleteAll();
         foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
         Scene.Load();
+        if (onlyMap != null) Camera.GetComponent<MapManager>().mapPrefabs = new[] { Resources.Load<GameObject>("Prefabs/Map/" + onlyMap) };
         EngineLoop.Frame();
     }
 
@@ -21,6 +26,9 @@ static class Play
         return printed;
     }
 
+    public static GameObject Camera => GameObject.Find("MainCamera");
+    public static PlayerController Player => GameObject.Find("Player").GetComponent<PlayerController>();
+    public static Vector2 Velocity => Player.playerRd2D.velocity;
     public static GameManager Game => GameManager.GetInstance();
     public static bool Shown(string name) => GameObject.Find(name) != null;
     public static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;

@@ -73,7 +73,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random source = new System.Random();
+        static System.Random source = new System.Random();
+        public static void InitState(int seed) { source = new System.Random(seed); }
         public static int Range(int min, int max) => source.Next(min, max);
         public static float Range(float min, float max) => min + (float)source.NextDouble() * (max - min);
     }
