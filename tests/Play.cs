@@ -17,6 +17,7 @@ static class Play
         Scene.Load();
         if (onlyMap != null) Camera.GetComponent<MapManager>().mapPrefabs = new[] { Resources.Load<GameObject>("Prefabs/Map/" + onlyMap) };
         EngineLoop.Frame();
+        EngineLoop.Frame();
     }
 
     public static string Run(params string[] commands)
@@ -24,6 +25,17 @@ static class Play
         string printed = "";
         foreach (string command in commands) printed += Program.Run(command);
         return printed;
+    }
+
+    public static int Count(string name) => EngineLoop.Live().FindAll(o => o.name == name).Count;
+
+    // Waits for the fight's arrow and answers it with the matching key, or with a wrong one.
+    public static void Answer(bool right)
+    {
+        for (int i = 0; i < 300 && !Shown("tipArrow"); i++) EngineLoop.Frame();
+        string[] keys = { "W", "A", "S", "D" };
+        int matching = System.Array.IndexOf(new[] { 0f, 90f, 180f, -90f }, GameObject.Find("tipArrow").transform.localRotation.eulerAngles.z);
+        Run("key " + keys[right ? matching : (matching + 1) % 4]);
     }
 
     public static GameObject Camera => GameObject.Find("MainCamera");
