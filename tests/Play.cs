@@ -10,10 +10,16 @@ static class Play
     // onlyMap: the map chunk that MapManager spawns every time, instead of a random one.
     public static void Start(string onlyMap, params (string key, int value)[] saved)
     {
-        Random.InitState(1);
-        typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         PlayerPrefs.DeleteAll();
         foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
+        Load(onlyMap);
+    }
+
+    // Starts the game again, keeping the saved data.
+    public static void Load(string onlyMap = null)
+    {
+        Random.InitState(1);
+        typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Scene.Load();
         if (onlyMap != null) Camera.GetComponent<MapManager>().mapPrefabs = new[] { Resources.Load<GameObject>("Prefabs/Map/" + onlyMap) };
         EngineLoop.Frame();

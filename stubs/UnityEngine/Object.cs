@@ -181,7 +181,7 @@ namespace UnityEngine
             set => localPosition = parentT == null ? value : value - parentT.position;
         }
 
-        public Transform parent { get => parentT; set => SetParent(value); }
+        public Transform parent => parentT;
         public int childCount => children.Count;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
