@@ -67,11 +67,11 @@ namespace UnityEngine
             new[] { new AnimatorClipInfo { clip = new AnimationClip() } };
     }
 
+    // Nothing is drawn.
     public class ParticleSystem : Component
     {
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class SpriteRenderer : Component
