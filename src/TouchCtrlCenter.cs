@@ -9,7 +9,7 @@ public class TouchCtrlCenter : MonoBehaviour
     private Tweener arrowTween;
     public UICenter uiCenter;
     private GameManager gMgr = GameManager.GetInstance();
-    private float qteTimer = 1f, qteCD = 1f;
+    private float qteTimer = 0f, qteCD = 1f;
     private enum qteDirectCase{ RightTip = 3, UpTip = 0, DownTip = 1, LeftTip = 2 }
 
     // Start is called before the first frame update

@@ -76,6 +76,16 @@ public class HazardTests
         Assert.InRange(eagle.position.y, Play.Player.transform.position.y, Play.Player.transform.position.y + 6);
         Play.Run("hit EnemyEagle");
         Assert.True(Play.Player.isDead);
+
+        Play.Start("Map");
+        Play.Run("click btnStart", "hit thorns", "wait 3");
+        System.IO.TextWriter error = System.Console.Error;
+        System.IO.StringWriter written = new System.IO.StringWriter();
+        System.Console.SetError(written);
+        Play.Run("hit EnemyEagle");
+        System.Console.SetError(error);
+        Assert.True(Play.Player.isDead);
+        Assert.DoesNotContain("Exception", written.ToString());
     }
 
     [Fact]
@@ -169,7 +179,12 @@ public class HazardTests
     public void FightOutcomeFollowsTheWinsAndEachWrongOrLateAnswerCostsTen()
     {
         Play.Start("Map", ("PerformanceLevel", 3), ("RewardNum", 50));
-        Play.Run("click btnStart", "hit wolf");
+        Play.Run("click btnStart", "hit wolf", "wait 0.5", "key S", "wait 0.4");
+        Assert.Equal("50", Play.Text("pineconeNum"));
+        Assert.Equal(0f, Play.Game.eventScore);
+        Assert.False(Play.Shown("tipArrow"));
+        Play.Run("wait 0.2");
+        Assert.True(Play.Shown("tipArrow"));
         Play.Answer(true);
         Play.Answer(false);
         for (int i = 0; i < 200 && Play.Game.inQTE; i++) EngineLoop.Frame();

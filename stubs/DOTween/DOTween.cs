@@ -17,7 +17,7 @@ namespace DG.Tweening
         readonly float duration;
         readonly Action<float> apply;
         float elapsed;
-        bool paused, done;
+        internal bool paused, done;
         TweenCallback onComplete;
 
         internal Tweener(Transform target, float duration, Action<float> apply)
@@ -34,15 +34,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public void Kill()
-        {
-            done = true;
-            all.Remove(this);
-        }
-
-        public void Pause() { paused = true; }
-        public bool IsPlaying() => !done && !paused;
-
         // Sets the end value and calls OnComplete when the time is up; drops a tween whose target is gone.
         internal static void UpdateAll(float deltaTime)
         {
@@ -58,6 +49,24 @@ namespace DG.Tweening
                 if (t.onComplete != null) EngineLoop.Run(() => { t.onComplete(); return true; });
             }
         }
+    }
+
+    // As in the library, Kill and Pause do nothing on a null tween.
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tweener t)
+        {
+            if (t == null) return;
+            t.done = true;
+            Tweener.all.Remove(t);
+        }
+
+        public static void Pause(this Tweener t)
+        {
+            if (t != null) t.paused = true;
+        }
+
+        public static bool IsPlaying(this Tweener t) => !t.done && !t.paused;
     }
 
     public static class ShortcutExtensions
