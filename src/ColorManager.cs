@@ -29,10 +29,10 @@ public class ColorManager : MonoBehaviour {
     /// 颜色字典
     /// </summary>
     static Dictionary<ColorType, Color> colorDic = new Dictionary<ColorType, Color>() {
-        { ColorType.Grass, new Color(38,120,8) },
-        { ColorType.Vine, new Color(8, 67, 0) },
-        { ColorType.Leaves, new Color(57, 135, 43) },
-        { ColorType.Stone, new Color(128, 120, 87) },
+        { ColorType.Grass, new Color(38/255f, 120/255f, 8/255f) },
+        { ColorType.Vine, new Color(8/255f, 67/255f, 0) },
+        { ColorType.Leaves, new Color(57/255f, 135/255f, 43/255f) },
+        { ColorType.Stone, new Color(128/255f, 120/255f, 87/255f) },
     };
 
     void Awake() {

@@ -81,7 +81,7 @@ public class EnemyEagle : MonoBehaviour {
         }
 
         //发动攻击
-        if (hadActed){
+        if (hadActed && !isTrapped){
             if(attackTween != null && attackTween.IsPlaying()) {
                 return;
             }

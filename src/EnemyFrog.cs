@@ -53,7 +53,7 @@ public class EnemyFrog : MonoBehaviour {
         //判定是玩家碰撞且玩家处于由上向下的速度状态
         if(collision.gameObject.tag == "Player" && gMgr.playerCtrl.playerRd2D.velocity.y < 0) {
             //青蛙被压扁的动画
-            Tweener tween = transform.DOScaleY(0, transform.localScale.y/gMgr.playerCtrl.playerRd2D.velocity.y);
+            Tweener tween = transform.DOScaleY(0, transform.localScale.y/-gMgr.playerCtrl.playerRd2D.velocity.y);
             tween.OnComplete(() => {
                 gameObject.SetActive(false);
                 tween.Kill();

@@ -73,7 +73,7 @@ public class GameManager {
     public void SetResult() {
         ResetUIPanel();
         UtilCollection.SetTextValue("finalScore", totalScore.ToString());
-        int addNum = (int)Mathf.Floor(totalScore / 500 * (1 + (PlayerDataCenter.WisdomLevel/4)));//最大倍数为(1+10/4)
+        int addNum = (int)Mathf.Floor(totalScore / 500 * (1 + (PlayerDataCenter.WisdomLevel/4f)));//最大倍数为(1+10/4)
         UtilCollection.SetTextValue("pineconeRewardNum", "x " + addNum.ToString());
         SetRewardData(addNum);
 

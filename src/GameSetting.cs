@@ -21,6 +21,6 @@ public class GameSetting : MonoBehaviour {
     }
 
     public static float GetFPS() {
-        return frameCount / passedTime;
+        return passedTime > 0 ? frameCount / passedTime : 0;
     }
 }

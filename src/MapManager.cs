@@ -80,7 +80,7 @@ public class MapManager : MonoBehaviour {
         for (int i = 0; i < mapList.Count; i++) {
             if (mapList[i].oMapObj.transform.position.x <= mainCameraT.position.x - 30) {
                 Object.Destroy(mapList[i].oMapObj);
-                mapList.RemoveAt(i);
+                mapList.RemoveAt(i--);
             }
         }
     }

@@ -36,10 +36,11 @@ public class HazardTests
     [Fact]
     public void FrogIsSquashedOnlyFromAboveAndHurtsOtherwise()
     {
-        Play.Start("Map", ("DexterityLevel", 1));
-        Play.Run("click btnStart", "key W", "key S", "hit EnemyFrog", "wait 0.6");
+        Play.Start("Map", ("DexterityLevel", 5));
+        GameObject frog = GameObject.Find("EnemyFrog");
+        Play.Run("click btnStart", "key W", "key S", "hit EnemyFrog", "wait 2.1");
         Assert.Equal(1000f, Play.Game.eventScore);
-        Assert.False(Play.Shown("EnemyFrog"));
+        Assert.False(frog.activeSelf);
         Assert.Equal(0, Play.Count("EnemyEagle(Clone)"));
 
         Play.Start("Map");
@@ -74,6 +75,10 @@ public class HazardTests
         Assert.Equal(Play.Player.transform.position.y + 7, eagle.position.y, 1);
         Play.Run("wait 3.5");
         Assert.InRange(eagle.position.y, Play.Player.transform.position.y, Play.Player.transform.position.y + 6);
+        Vector3 blocked = eagle.position;
+        Physics2D.Touch(eagle.gameObject, GameObject.Find("ground"));
+        Play.Run("wait 1");
+        Assert.Equal(blocked, eagle.position);
         Play.Run("hit EnemyEagle");
         Assert.True(Play.Player.isDead);
 

@@ -26,13 +26,13 @@ public class MenuTests
     }
 
     [Fact]
-    public void RewardUsesWholeQuartersOfWisdomAndABeatenBestIsKept()
+    public void RewardGrowsByAQuarterPerWisdomLevelAndABeatenBestIsKept()
     {
         Play.Start("Map", ("WisdomLevel", 3), ("WisdomDecay", 4), ("TheHighestScore", 100));
         Play.Run("click btnStart");
         Play.Game.eventScore = 1500;
         Play.Run("hit pipe", "wait 0.3");
-        Assert.Equal("x 3", Play.Text("pineconeRewardNum"));
+        Assert.Equal("x 5", Play.Text("pineconeRewardNum"));
         Assert.Equal(Play.Text("finalScore"), Play.Text("txt_highestscore"));
     }
 

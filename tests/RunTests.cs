@@ -154,13 +154,13 @@ public class RunTests
     }
 
     [Fact]
-    public void TintKeepsTheSpriteAlpha()
+    public void TintIsTheTypeColourInUnitRangeAndKeepsTheSpriteAlpha()
     {
         Play.Start("Map");
         SpriteRenderer bush = GameObject.Find("bush").GetComponent<SpriteRenderer>();
         bush.color = new Color(1, 1, 1, 0.5f);
         Play.Run("wait 0.1");
-        Assert.Equal(new Color(57, 135, 43, 0.5f), bush.color);
+        Assert.Equal(new Color(57/255f, 135/255f, 43/255f, 0.5f), bush.color);
     }
 
     [Fact]
