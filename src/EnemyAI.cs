@@ -8,13 +8,13 @@ public class EnemyAI : MonoBehaviour {
     public float moveSpeed;
     
     private Vector2 curTargetPos;
-    private int boolNum;
+    private int randomNum;
 
     // Use this for initialization
 	void Start () {
         //保证一个随机产生的敌人
-        boolNum = Random.Range(0, 3);
-        if (boolNum == 1) {
+        randomNum = Random.Range(0, 3);
+        if (randomNum == 1) {
             Destroy(gameObject);
         } else {
             if (patrolPos.Length >= 2) {

@@ -16,7 +16,7 @@ public class EnemyEagle : MonoBehaviour {
     /// 攻击前摇时间
     /// </summary>
     private float actionTime = 2f;
-    private int boolNum;
+    private int randomNum;
     /// <summary>
     /// 是否发起了攻击
     /// </summary>
@@ -47,8 +47,8 @@ public class EnemyEagle : MonoBehaviour {
         isTrapped = false;
 
         if (isRandom) {
-            boolNum = Random.Range(0, 3);
-            if (boolNum == 1) {
+            randomNum = Random.Range(0, 3);
+            if (randomNum == 1) {
                 Destroy(gameObject);
                 return;
             }

@@ -137,7 +137,7 @@ public class GameManager {
         gameStart = false;
         isOver = false;
         if (playerCtrl.isDead) {
-            playerCtrl.RespawnHanle();
+            playerCtrl.RespawnHandle();
         }
 
         for (int i = objList.Count - 1; i >= 0; i--) {

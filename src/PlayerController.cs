@@ -200,7 +200,7 @@ public class PlayerController : RoleController
     }
 
     // 重生处理函数
-    public void RespawnHanle()
+    public void RespawnHandle()
     {
         isDead = false;
         playerAnim.Play("squirrel-idle");

@@ -15,7 +15,7 @@ public class UICenter : MonoBehaviour {
     /// Reward cost of the levels currently picked. ComputeLevelConsume rebuilds it from
     /// propertyDic.
     /// </summary>
-    private int totalLevelComsume;
+    private int totalLevelConsume;
     private float comboTimer;
     public float comboTime = 3f;
 
@@ -363,7 +363,7 @@ public class UICenter : MonoBehaviour {
     /// </summary>
     private void ComputeLevelConsume()
     {
-        totalLevelComsume = 0;
+        totalLevelConsume = 0;
         foreach(KeyValuePair<string, int> kvp in propertyDic)
         {
             switch (kvp.Key)
@@ -391,7 +391,7 @@ public class UICenter : MonoBehaviour {
             }
         }
 
-        UtilCollection.SetTextValue("txt_consume", "x " + totalLevelComsume.ToString());
+        UtilCollection.SetTextValue("txt_consume", "x " + totalLevelConsume.ToString());
     }
 
     /// <summary>
@@ -407,15 +407,15 @@ public class UICenter : MonoBehaviour {
         switch (level)
         {
             case 1:
-                totalLevelComsume += 50; break;
+                totalLevelConsume += 50; break;
             case 2:
-                totalLevelComsume += 150; break;
+                totalLevelConsume += 150; break;
             case 3:
-                totalLevelComsume += 350; break;
+                totalLevelConsume += 350; break;
             case 4:
-                totalLevelComsume += 750; break;
+                totalLevelConsume += 750; break;
             case 5:
-                totalLevelComsume += 1250; break;
+                totalLevelConsume += 1250; break;
             default:
                 break;
         }
@@ -424,7 +424,7 @@ public class UICenter : MonoBehaviour {
     public void OnLevelSureButtonClick()
     {
         // With too few rewards nothing is spent, and the tip shows for 1.5 seconds.
-        if(PlayerDataCenter.RewardNum < totalLevelComsume)
+        if(PlayerDataCenter.RewardNum < totalLevelConsume)
         {
             hideTip.SetActive(true);
             StartCoroutine(HideTip());
@@ -434,7 +434,7 @@ public class UICenter : MonoBehaviour {
             // The picked levels are applied before the rewards are taken and before ResetGame.
             gMgr.LevelUpEventAction(propertyDic);
 
-            PlayerDataCenter.RewardNum -= totalLevelComsume;
+            PlayerDataCenter.RewardNum -= totalLevelConsume;
             gMgr.ResetGame();
         }
     }
