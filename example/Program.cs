@@ -34,9 +34,9 @@ public static class Program
                     break;
                 case "swipe":
                     Vector2 move = arg == "up" ? new Vector2(0, 100) : arg == "down" ? new Vector2(0, -100) : arg == "left" ? new Vector2(-100, 0) : new Vector2(100, 0);
-                    Input.SetTouch(new Touch { phase = TouchPhase.Began, position = new Vector2(960, 540) });
+                    Input.SetTouch(new Touch { phase = TouchPhase.Began });
                     EngineLoop.Frame();
-                    Input.SetTouch(new Touch { phase = TouchPhase.Moved, position = new Vector2(960, 540) + move, deltaPosition = move });
+                    Input.SetTouch(new Touch { phase = TouchPhase.Moved, deltaPosition = move });
                     break;
                 case "click":
                     GameObject found = GameObject.Find(arg);

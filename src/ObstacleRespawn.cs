@@ -20,7 +20,7 @@ public class ObstacleRespawn : MonoBehaviour {
         if (timer <= 0) {
             timer = internalTime;
             if (needObject != null) {
-                GameObject newObj = Instantiate(needObject) as GameObject;
+                GameObject newObj = Instantiate(needObject);
                 newObj.transform.SetParent(this.gameObject.transform);
                 newObj.transform.localPosition = new Vector2(Random.Range(0, 13), 15);
             }

@@ -7,7 +7,7 @@ public class PlayerDataCenter
     {
         get
         {
-            return (PlayerPrefs.GetInt("RewardNum") == 0) ? 0 : PlayerPrefs.GetInt("RewardNum");
+            return PlayerPrefs.GetInt("RewardNum");
         }
         set
         {
@@ -20,7 +20,7 @@ public class PlayerDataCenter
     {
         get
         {
-            return (PlayerPrefs.GetInt("PerformanceLevel") == 0) ? 0 : PlayerPrefs.GetInt("PerformanceLevel");
+            return PlayerPrefs.GetInt("PerformanceLevel");
         }
         set
         {
@@ -33,7 +33,7 @@ public class PlayerDataCenter
     {
         get
         {
-            return (PlayerPrefs.GetInt("DexterityLevel") == 0) ? 0 : PlayerPrefs.GetInt("DexterityLevel");
+            return PlayerPrefs.GetInt("DexterityLevel");
         }
         set
         {
@@ -46,7 +46,7 @@ public class PlayerDataCenter
     {
         get
         {
-            return (PlayerPrefs.GetInt("WisdomLevel") == 0) ? 0 : PlayerPrefs.GetInt("WisdomLevel");
+            return PlayerPrefs.GetInt("WisdomLevel");
         }
         set
         {
@@ -104,7 +104,7 @@ public class PlayerDataCenter
     {
         get
         {
-            return (PlayerPrefs.GetInt("TheHighestScore") == 0) ?0:PlayerPrefs.GetInt("TheHighestScore");
+            return PlayerPrefs.GetInt("TheHighestScore");
         }
         set
         {

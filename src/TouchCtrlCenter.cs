@@ -75,13 +75,10 @@ public class TouchCtrlCenter : MonoBehaviour
         /* Touch */
         if(Input.touchCount == 1)
         {
-            Vector2 touchPos = new Vector2(0, 0);
-
             // 点击时
             if (Input.touches[0].phase == TouchPhase.Began)
             {
                 touchBegin = true;
-                touchPos = Input.touches[0].position;
             }
 
 

@@ -171,7 +171,7 @@ public class UICenter : MonoBehaviour {
             {
                 gMgr.gameStart = false;
                 AudioCenter.PlayMainAudio(false);
-                panelPause.gameObject.SetActive(true);
+                panelPause.SetActive(true);
                 // A zero time scale makes Time.deltaTime zero, so the combo countdown also stops.
                 Time.timeScale = 0.0f;
             });
@@ -180,7 +180,7 @@ public class UICenter : MonoBehaviour {
             {
                 gMgr.gameStart = true;
                 AudioCenter.PlayMainAudio(true);
-                panelPause.gameObject.SetActive(false);
+                panelPause.SetActive(false);
                 Time.timeScale = 1.0f;
             });
 
@@ -481,7 +481,7 @@ public class UICenter : MonoBehaviour {
     {
         if (isShow)
         {
-            panelTimer.gameObject.SetActive(true);
+            panelTimer.SetActive(true);
             comboTimer = comboTime;
 
             // The multiplier is capped at 10.
@@ -496,7 +496,7 @@ public class UICenter : MonoBehaviour {
             // Goes back to the base multiplier of 1. The -1 keeps Update in the reset branch.
             gMgr.comboTimes = 1;
             comboTimer = -1;
-            panelTimer.gameObject.SetActive(false);
+            panelTimer.SetActive(false);
         }
     }
 

@@ -56,7 +56,6 @@ namespace UnityEngine
         }
 
         internal override bool alive => !destroyed;
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy);
         public void SetActive(bool value) { active = value; }
