@@ -29,7 +29,7 @@ public class TouchCtrlCenter : MonoBehaviour
         {
             if (gMgr.inQTE && qteTimer > 0)
             {
-                if (qteDirect == 2)
+                if (qteDirect == (int)qteDirectCase.LeftTip)
                     QTEHandleSucceed(true);
                 else
                     QTEHandleSucceed(false);
@@ -40,7 +40,7 @@ public class TouchCtrlCenter : MonoBehaviour
         // D
         if (Input.GetKeyDown(KeyCode.D) && gMgr.inQTE && qteTimer > 0)
         {
-            if (qteDirect == 3)
+            if (qteDirect == (int)qteDirectCase.RightTip)
                 QTEHandleSucceed(true);
             else
                 QTEHandleSucceed(false);
@@ -50,7 +50,7 @@ public class TouchCtrlCenter : MonoBehaviour
         {
             if (gMgr.inQTE && qteTimer > 0)
             {
-                if (qteDirect == 1)
+                if (qteDirect == (int)qteDirectCase.DownTip)
                     QTEHandleSucceed(true);
                 else
                     QTEHandleSucceed(false);
@@ -63,7 +63,7 @@ public class TouchCtrlCenter : MonoBehaviour
         {
             if (gMgr.inQTE && qteTimer > 0)
             {
-                if (qteDirect == 0)
+                if (qteDirect == (int)qteDirectCase.UpTip)
                     QTEHandleSucceed(true);
                 else
                     QTEHandleSucceed(false);
@@ -94,7 +94,7 @@ public class TouchCtrlCenter : MonoBehaviour
                     {
                         if (gMgr.inQTE && qteTimer > 0)
                         {
-                            if (qteDirect == 0)
+                            if (qteDirect == (int)qteDirectCase.UpTip)
                                 QTEHandleSucceed(true);
                             else
                                 QTEHandleSucceed(false);
@@ -109,7 +109,7 @@ public class TouchCtrlCenter : MonoBehaviour
                     {
                         if (gMgr.inQTE && qteTimer > 0)
                         {
-                            if (qteDirect == 1)
+                            if (qteDirect == (int)qteDirectCase.DownTip)
                                 QTEHandleSucceed(true);
                             else
                                 QTEHandleSucceed(false);
@@ -124,7 +124,7 @@ public class TouchCtrlCenter : MonoBehaviour
                     {
                         if (gMgr.inQTE && qteTimer > 0)
                         {
-                            if (qteDirect == 2)
+                            if (qteDirect == (int)qteDirectCase.LeftTip)
                                 QTEHandleSucceed(true);
                             else
                                 QTEHandleSucceed(false);
@@ -139,7 +139,7 @@ public class TouchCtrlCenter : MonoBehaviour
                     {
                         if (gMgr.inQTE && qteTimer > 0)
                         {
-                            if (qteDirect == 3)
+                            if (qteDirect == (int)qteDirectCase.RightTip)
                                 QTEHandleSucceed(true);
                             else
                                 QTEHandleSucceed(false);
